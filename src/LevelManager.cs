@@ -74,17 +74,17 @@ public class LevelManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every path returns true, whatever the sky objects' state.
+    /// True only while no sky enemy, gold or gift is active.
     /// </summary>
     public bool ClearSky() {
         if (currentSkyEnemy != null && currentSkyEnemy.activeInHierarchy) {
-            return true;
+            return false;
         }
         if (currentSkyGold != null && currentSkyGold.activeInHierarchy) {
-            return true;
+            return false;
         }
         if (currentSkyGift != null && currentSkyGift.activeInHierarchy) {
-            return true;
+            return false;
         }
         return true;
     }

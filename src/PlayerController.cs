@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour
                 other.gameObject.SetActive(false);
                 return;
             }
-            else if(other.gameObject.tag == "Bone" && !PerkManager.instance.getPerk("Сatcher").active)
+            else if(other.gameObject.tag == "Bone" && !PerkManager.instance.getPerk("Catcher").active)
             {
                 SpawnManager.instance.PlaceSkullExplosion(other.gameObject.transform.position);
                 other.gameObject.SetActive(false);

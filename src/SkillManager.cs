@@ -31,6 +31,7 @@ public class SkillManager : MonoBehaviour {
 
     private void Start() {
         CheckCellsAvailable();
+        SkillsToCells();
     }
 
     /// <summary>
@@ -572,7 +573,6 @@ public class SkillManager : MonoBehaviour {
 
     public void PurchaseCell(int index) {
         getCell(index).available = true;
-        getCell(index).rent = true;
         getCell(index).iconAnim.enabled = false;
         getCell(index).iconImage.rectTransform.rotation = (Quaternion.Euler(0,0,0));
         PlayerPrefs.SetInt("cell_" + index + "_available", 1);
@@ -581,8 +581,7 @@ public class SkillManager : MonoBehaviour {
 
     /// <summary>
     /// Rented cells lock again on restart and give up any skill placed in them. Purchased cells
-    /// also set rent, so they lock for this session too, but they load as available on the next
-    /// launch.
+    /// are not rented and stay open.
     /// </summary>
     public void ResetRentedCell() {
         foreach (var _cell in cells) {
