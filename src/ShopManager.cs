@@ -130,6 +130,11 @@ public class ShopManager : MonoBehaviour {
 		PurchaseManager.OnPurchaseNonConsumable += PurchaseManager_OnPurchaseNonConsumable;
 	}
 
+	void OnDestroy () {
+		PurchaseManager.OnPurchaseConsumable -= PurchaseManager_OnPurchaseConsumable;
+		PurchaseManager.OnPurchaseNonConsumable -= PurchaseManager_OnPurchaseNonConsumable;
+	}
+
 	void PurchaseManager_OnPurchaseConsumable(PurchaseEventArgs args)
 	{
 		Loader(false);
@@ -160,7 +165,7 @@ public class ShopManager : MonoBehaviour {
 			return;
 		
 		// Check Status for CELL
-		if (!PlayerPrefs.HasKey("cell_5_available") && Aldator.Online() && PurchaseManager.instance.Ready())
+		if (PlayerPrefs.GetInt("cell_5_available") == 0 && Aldator.Online() && PurchaseManager.instance.Ready())
 		{
 			if (PurchaseManager.CheckBuyState("skill_cell"))
 				SkillManager.instance.PurchaseCell(5);
