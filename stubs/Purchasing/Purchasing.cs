@@ -43,10 +43,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool hasReceipt { get { return Catalogue.IsPaid(definition.id); } }
-        public string receipt
-        {
-            get { return hasReceipt ? "{\"Store\":\"fake\",\"TransactionID\":\"" + definition.id + "\",\"Payload\":\"\"}" : null; }
-        }
 
         internal Product(ProductDefinition definition, ProductMetadata metadata)
         {

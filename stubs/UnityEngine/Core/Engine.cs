@@ -11,7 +11,6 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
         internal static bool building;      // a scene builder (or an unload) runs: no messages are sent
-        internal static int activeScene = -1;
         internal static int frame;
 
         /// <summary>Exceptions caught in messages, coroutines, Invoke and tween callbacks (also printed to stderr).</summary>
@@ -40,7 +39,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             invokes.Clear();
             routines.Clear();
-            activeScene = -1;
             frame = 0;
             Time.ResetState();
             PlayerPrefs.ResetState();
@@ -161,7 +159,6 @@ namespace UnityEngine
                 foreach (GameObject go in objects.ToArray())
                     if (!go.transform.root.gameObject.dontDestroy) Kill(go);
                 objects.RemoveAll(go => go.destroyed);
-                activeScene = buildIndex;
                 build();
             }
             finally { building = wasBuilding; }

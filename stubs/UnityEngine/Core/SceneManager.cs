@@ -15,16 +15,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
         // At once: every scene object but the DontDestroyOnLoad ones goes, then the scene's builder runs.
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadSceneAsync(sceneBuildIndex);
-        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.activeScene };
     }
 }

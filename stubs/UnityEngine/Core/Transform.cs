@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public Transform root => m_parent is null ? this : m_parent.root;
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
