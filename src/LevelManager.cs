@@ -114,6 +114,7 @@ public class LevelManager : MonoBehaviour {
     /// which replays its OnEnable.
     /// </summary>
     public void ContinueLevel() {
+        allowSocks = false;
         if (currentVehicle != null) {
             if (vController == null) {
                 vController = currentVehicle.GetComponent<VehicleController>();

@@ -119,6 +119,7 @@ namespace DG.Tweening
         /// <summary>Advances every tween by dt; the list is snapshot so callbacks may add or kill tweens.</summary>
         internal static void Advance(float dt)
         {
+            if (dt <= 0f) return;   // paused time: tweens hold where they are
             List<Exception> errors = null;
             foreach (Tween t in tweens.ToArray())
             {

@@ -1,0 +1,75 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class SkyTests : InPlayTest
+    {
+        [Fact]
+        public void SkyEnemyComesAtScoreTwentyAndThreeSocksBringItDown()
+        {
+            Play("");
+            GM.info_score = 19;
+            Run("wait 3.5");
+            Assert.NotNull(Find("SkyEnemy(Clone)"));
+            Run("wait 3.1");
+            Assert.InRange(At("SkyEnemy(Clone)").y, 2, 4);
+            Run("hit Socks SkyEnemy", "wait 4", "hit Socks SkyEnemy");
+            Assert.NotNull(Find("SkyEnemy(Clone)"));
+            Run("wait 4", "hit Socks SkyEnemy");
+            Assert.Null(Find("SkyEnemy(Clone)"));
+            Assert.NotNull(Find("ExpViolet(Clone)"));
+            Run("wait 4.1");
+            Assert.Null(Find("Socks(Clone)"));
+        }
+
+        [Fact]
+        public void BusySkySpawnsNothingAndTheTargetFliesAwayAtGameOver()
+        {
+            Play("");
+            GM.info_score = 19;
+            Run("wait 6.6");
+            LevelManager.instance.allowSocks = false;
+            GM.info_score = 59;
+            Run("wait 3");
+            Assert.True(GM.info_score > 60);
+            Assert.InRange(At("SkyEnemy(Clone)").y, 1, 5);
+            GM.info_score = 89;
+            Run("wait 3");
+            Assert.True(GM.info_score > 90);
+            Assert.Null(Find("SkyGold(Clone)"));
+            Run("hit Player Enemy", "wait 1.1");
+            Assert.NotNull(Find("SkyEnemy(Clone)"));
+            Run("wait 3.1");
+            Assert.Null(Find("SkyEnemy(Clone)"));
+        }
+
+        [Fact]
+        public void ContinuingAfterDyingUnderASkyTargetBringsBagsBack()
+        {
+            Play("");
+            GM.info_score = 59;
+            Run("wait 9", "hit Player Enemy", "wait 1.1", "press InterfaceManager WatchVideoToContinue", "wait 10");
+            Assert.Null(Find("SkyEnemy(Clone)"));
+            Assert.True(GM.info_score > 60);
+        }
+
+        [Fact]
+        public void FlashGivesBonesPerPerkAndGiftGivesAPerk()
+        {
+            Play("", ("Rich_available", 1));
+            Perk("Flying Things").active = true;
+            Perk("Born to be Gold").active = true;
+            GM.info_score = 29;
+            Run("wait 6.6", "hit Socks SkyGold");
+            Assert.Null(Find("SkyGold(Clone)"));
+            Assert.Equal("22", TextOf("BonesText"));
+            Run("wait 4.1");
+            Assert.Null(Find("Socks(Clone)"));
+            GM.info_score = 49;
+            Run("wait 6", "hit Socks SkyGift");
+            Assert.Null(Find("SkyGift(Clone)"));
+            Assert.NotNull(Find("PerkSpawnPopup"));
+        }
+    }
+}
