@@ -15,7 +15,7 @@ namespace Example
     /// <summary>
     /// The typed commands: the engine's and the player's part (frames, taps, held keys, button
     /// presses, contacts, the network, scene loads) and `look`. After each command it prints what
-    /// changed that a person needs to see: exceptions, scene loads, opened URLs, time scale,
+    /// changed that a person needs to see: exceptions, scene loads, time scale,
     /// volumes, sounds started (and loops stopped), ads shown and PlayerPrefs values.
     /// </summary>
     public class Commands
@@ -26,7 +26,7 @@ namespace Example
         static readonly string[] Important = { "Bones", "Score", "Level_1", "Level_2", "Level_3", "remove_ad", "AdsTime", "Volume" };
 
         readonly TextWriter output;
-        int exceptions, urls, loads;
+        int exceptions, loads;
         float timeScale, listenerVolume, mixerVolume;
         readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
         Dictionary<AudioSource, AudioClip> sounds = new Dictionary<AudioSource, AudioClip>();
@@ -279,7 +279,6 @@ namespace Example
 
         void Snapshot()
         {
-            urls = Application.openedUrls.Count;
             ads = AdLog.Count;
             loads = Scenes.loads;
             timeScale = Time.timeScale;
@@ -300,9 +299,6 @@ namespace Example
                 output.WriteLine("exception: " + e.GetType().Name + ": " + e.Message + (at.Length > 0 ? " (" + at + ")" : ""));
             }
             if (Scenes.loads != loads) output.WriteLine("scene " + Scenes.current + " loaded");
-            List<string> opened = Application.openedUrls;
-            if (urls > opened.Count) urls = 0;
-            for (int i = urls; i < opened.Count; i++) output.WriteLine("opened: " + opened[i]);
             for (int i = ads; i < AdLog.Count; i++) output.WriteLine("ad: " + AdLog[i]);
             if (Time.timeScale != timeScale) output.WriteLine("time scale: " + Time.timeScale.ToString("0.##", Inv));
             if (AudioListener.volume != listenerVolume) output.WriteLine("listener volume: " + AudioListener.volume.ToString(Inv));

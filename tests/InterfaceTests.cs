@@ -54,9 +54,10 @@ namespace Tests
         public void RateOpensTheStorePageForThePlatform()
         {
             Start();
-            Assert.Contains("opened: market://details?id=com.Aldator.WaitVictor", Run("press InterfaceManager Rate"));
+            Run("press InterfaceManager Rate");
             Application.platform = RuntimePlatform.IPhonePlayer;
-            Assert.Contains("opened: itms-apps://itunes.apple.com/app/", Run("press InterfaceManager Rate"));
+            Run("press InterfaceManager Rate");
+            Assert.Equal(new[] { "market://details?id=com.Aldator.WaitVictor", "itms-apps://itunes.apple.com/app/idYOUR_APP_ID" }, Application.openedUrls);
         }
     }
 }
