@@ -41,6 +41,7 @@ namespace Tests
         protected static GameObject Find(string name) => GameObject.Find(name);
         protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
         protected static string TextOf(string name) => Get<Text>(name).text;
+        protected static string L(string key) => LocalizationManager.instance.GetLocalizedValue(key);
 
         public void Dispose()
         {

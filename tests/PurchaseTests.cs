@@ -8,8 +8,6 @@ namespace Tests
 {
     public class PurchaseTests : GameTest
     {
-        static string L(string key) => LocalizationManager.instance.GetLocalizedValue(key);
-
         [Fact]
         public void BonesByVideoAndByMoneyUnpaidThenPaid()
         {
