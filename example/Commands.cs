@@ -24,6 +24,8 @@ namespace Example
         const float Frame = 1f / 60f;
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         static readonly string[] Important = { "Bones", "Score", "Level_1", "Level_2", "Level_3", "remove_ad", "AdsTime", "Volume" };
+        // The payouts that only a paid purchase reaches: no button of the game calls them.
+        static readonly string[] PaidOnly = { "ShopManager.StarterPackPurchased", "SkillManager.PurchaseCell", "PerkManager.BuyAllPerks" };
 
         readonly TextWriter output;
         int exceptions, loads;
@@ -146,6 +148,8 @@ namespace Example
                 return;
             }
             var best = found.OrderBy(f => f.rank).First();
+            string name = best.m.DeclaringType.Name + "." + method;
+            if (PaidOnly.Contains(name)) { output.WriteLine("refused: " + name + " pays out a purchase; only the store calls it"); return; }
             try { best.m.Invoke(best.c, best.args); }
             catch (TargetInvocationException e) { Engine.Report(e.InnerException ?? e); }
             Engine.Step(Frame);

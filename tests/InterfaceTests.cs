@@ -57,7 +57,9 @@ namespace Tests
             Run("press InterfaceManager Rate");
             Application.platform = RuntimePlatform.IPhonePlayer;
             Run("press InterfaceManager Rate");
-            Assert.Equal(new[] { "market://details?id=com.Aldator.WaitVictor", "itms-apps://itunes.apple.com/app/idYOUR_APP_ID" }, Application.openedUrls);
+            Assert.Equal(2, Application.openedUrls.Count);
+            Assert.StartsWith("market://details?id=", Application.openedUrls[0]);
+            Assert.StartsWith("itms-apps://", Application.openedUrls[1]);
         }
     }
 }

@@ -69,6 +69,17 @@ namespace Tests
         }
 
         [Fact]
+        public void PressCannotCallThePayoutsOfAPurchase()
+        {
+            Start();
+            foreach (string press in new[] { "press ShopManager StarterPackPurchased", "press SkillManager PurchaseCell 5", "press PerkManager BuyAllPerks" })
+                Assert.StartsWith("refused:", Run(press));
+            Assert.Equal(0, PlayerPrefs.GetInt("Bones"));
+            Assert.Equal(0, PlayerPrefs.GetInt("cell_5_available"));
+            Assert.DoesNotContain(PerkManager.instance.perks, p => p.available);
+        }
+
+        [Fact]
         public void RestoreGivesBackThePaidCellAndReloads()
         {
             Start();
