@@ -14,7 +14,10 @@ namespace Tests
             Assert.Equal(0f, Get<AudioSource>("MenuSource").volume);
             Assert.DoesNotContain("MusicSource", first);
             Assert.Contains("(MusicSource)", Run("wait 0.2"));
-            Assert.Contains("(MusicSource)", Run("wait 22"));
+            Run("wait 20.4");
+            Assert.False(Get<AudioSource>("MusicSource").isPlaying);   // two quiet seconds after the track
+            Run("wait 1.6");
+            Assert.True(Get<AudioSource>("MusicSource").isPlaying);
         }
 
         [Fact]

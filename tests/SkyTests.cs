@@ -10,9 +10,10 @@ namespace Tests
         {
             Play("");
             GM.info_score = 19;
-            Run("wait 3.5");
-            Assert.NotNull(Find("SkyEnemy(Clone)"));
-            Run("wait 3.1");
+            while (Find("SkyEnemy(Clone)") == null) Run("wait 0.1");
+            Run("wait 0.5");
+            Assert.True(At("SkyEnemy(Clone)").y > 10);   // it sways down from where LevelManager puts it
+            Run("wait 2.6");
             Assert.InRange(At("SkyEnemy(Clone)").y, 2, 4);
             Run("hit Socks SkyEnemy", "wait 4", "hit Socks SkyEnemy");
             Assert.NotNull(Find("SkyEnemy(Clone)"));

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening), the tweening add-on: float tweens (DOTween.To), transform
-// tweens (DOMove, DORotate, DOShakeScale), OnComplete/SetId/SetEase, DOTween.Kill. Tweens start from
-// the value current when they are made and advance in scaled time from a runner object of their own.
+// tweens (DOMove, DORotate, DOShakeScale), OnComplete/SetId/SetEase, DOTween.Kill. Tweens read their
+// start value on their first update and advance in scaled time from a runner object of their own.
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
@@ -21,7 +21,8 @@ namespace DG.Tweening
         internal float duration, elapsed;
         internal bool killed;
         internal Func<bool> targetGone;   // a transform tween ends silently once its object is destroyed
-        internal Action<float> apply;     // sets the value for an eased progress; 1 means the end value
+        internal Func<Action<float>> startup;   // reads the start value on the first update, giving apply
+        Action<float> apply;              // sets the value for an eased progress; 1 means the end value
 
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
         public Tween SetId(object id) { this.id = id; return this; }
@@ -29,6 +30,7 @@ namespace DG.Tweening
 
         internal void Apply(float t)
         {
+            apply ??= startup();
             if (t >= 1f) { apply(1f); return; }
             apply(eased ? Evaluate(ease, t) : t);
         }
@@ -59,8 +61,11 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            float start = getter();
-            return Add(new Tweener(), duration, t => setter(t >= 1f ? endValue : start + (endValue - start) * t));
+            return Add(new Tweener(), duration, () =>
+            {
+                float start = getter();
+                return t => setter(t >= 1f ? endValue : start + (endValue - start) * t);
+            });
         }
 
         /// <summary>Removes the tweens whose id equals id; with complete they first jump to their end and call OnComplete.</summary>
@@ -77,11 +82,11 @@ namespace DG.Tweening
             return n;
         }
 
-        internal static T Add<T>(T tween, float duration, Action<float> apply) where T : Tween
+        internal static T Add<T>(T tween, float duration, Func<Action<float>> startup) where T : Tween
         {
             EnsureRunner();
             tween.duration = duration;
-            tween.apply = apply;
+            tween.startup = startup;
             tweens.Add(tween);
             return tween;
         }
@@ -154,9 +159,11 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 start = target.position;
-            Tweener t = DOTween.Add(new Tweener(), duration,
-                p => target.position = p >= 1f ? endValue : start + (endValue - start) * p);
+            Tweener t = DOTween.Add(new Tweener(), duration, () =>
+            {
+                Vector3 start = target.position;
+                return p => target.position = p >= 1f ? endValue : start + (endValue - start) * p;
+            });
             t.targetGone = () => target == null;
             return t;
         }
@@ -164,10 +171,12 @@ namespace DG.Tweening
         /// <summary>Turns to the given euler angles along the shortest way on each axis.</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 start = target.eulerAngles;
-            Vector3 delta = new Vector3(Turn(start.x, endValue.x), Turn(start.y, endValue.y), Turn(start.z, endValue.z));
-            Tweener t = DOTween.Add(new Tweener(), duration,
-                p => target.rotation = Quaternion.Euler(p >= 1f ? endValue : start + delta * p));
+            Tweener t = DOTween.Add(new Tweener(), duration, () =>
+            {
+                Vector3 start = target.eulerAngles;
+                Vector3 delta = new Vector3(Turn(start.x, endValue.x), Turn(start.y, endValue.y), Turn(start.z, endValue.z));
+                return p => target.rotation = Quaternion.Euler(p >= 1f ? endValue : start + delta * p);
+            });
             t.targetGone = () => target == null;
             return t;
         }
@@ -179,12 +188,15 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
-            Vector3 start = target.localScale;
             int swings = Math.Max(1, vibrato);
-            Tweener t = DOTween.Add(new Tweener(), duration, p =>
+            Tweener t = DOTween.Add(new Tweener(), duration, () =>
             {
-                float amount = p >= 1f ? 0f : strength * (fadeOut ? 1f - p : 1f) * (float)Math.Sin(p * swings * 2 * Math.PI);
-                target.localScale = start + Vector3.one * amount;
+                Vector3 start = target.localScale;
+                return p =>
+                {
+                    float amount = p >= 1f ? 0f : strength * (fadeOut ? 1f - p : 1f) * (float)Math.Sin(p * swings * 2 * Math.PI);
+                    target.localScale = start + Vector3.one * amount;
+                };
             });
             t.eased = false;
             t.targetGone = () => target == null;

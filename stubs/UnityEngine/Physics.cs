@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): rigidbodies moved by their velocity, colliders, contacts and layers; no gravity, no collision detection.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,8 +8,9 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public float angularVelocity;       // degrees per second around z
+        // A body's motion is not serialized: a clone starts at rest.
+        [NonSerialized] public Vector2 velocity;
+        [NonSerialized] public float angularVelocity;       // degrees per second around z
         public bool isKinematic;
         public float mass = 1f;
 
@@ -34,7 +36,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 angularVelocity;     // radians per second
+        [NonSerialized] public Vector3 angularVelocity;     // radians per second
         public float maxAngularVelocity = 7f;
 
         // The torque is in the body's own axes; the spin is capped at maxAngularVelocity.

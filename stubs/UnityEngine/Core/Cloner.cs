@@ -63,15 +63,15 @@ namespace UnityEngine
             return go;
         }
 
-        // Engine classes (this assembly): every field. Scripts: public and [SerializeField] fields
-        // of serializable types, as Unity's serializer copies them.
+        // Engine classes (this assembly): every field but [NonSerialized] ones. Scripts: public and
+        // [SerializeField] fields of serializable types, as Unity's serializer copies them.
         static void CopyFields(Component from, Component to, Dictionary<object, object> map)
         {
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (engine || Serialized(f)) f.SetValue(to, Copy(f.GetValue(from), map, 0));
+                    if (engine ? !f.IsDefined(typeof(NonSerializedAttribute), false) : Serialized(f)) f.SetValue(to, Copy(f.GetValue(from), map, 0));
             }
             if (from is Behaviour b) ((Behaviour)to).m_enabled = b.m_enabled;
         }
