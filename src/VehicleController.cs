@@ -74,6 +74,7 @@ public class VehicleController : MonoBehaviour
 
     public void MoveToBorder() {
         goingBorder = true;
+        goingHome = false;
         KillTweens();
         transform.DOMove(new Vector3(rightBorder.x + offset,transform.position.y),introSpeed).OnComplete(()=> {
             goingBorder = false;

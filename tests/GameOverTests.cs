@@ -59,6 +59,8 @@ namespace Tests
             Die(60);
             Assert.NotNull(Find("GameOverPopup"));
             Assert.Null(Find("GameOverAdsPopup"));
+            Run("wait 3");
+            Assert.True(Find("Vehicle(Clone)").transform.position.x > 10);   // it leaves again
         }
     }
 }
