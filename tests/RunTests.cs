@@ -33,7 +33,7 @@ namespace Tests
             Assert.Equal("1", TextOf("ScoreText"));
             Run("wait 8");
             int score = int.Parse(TextOf("ScoreText"));
-            Assert.InRange(score, 5, 12);
+            Assert.InRange(score, 3, 6);
             var speeds = Engine.Objects.Where(o => o.name.StartsWith("Bag(") && o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>().velocity.x).ToList();
             Assert.InRange(speeds.Max() - speeds.Min(), 0f, 0.1f);   // the same push however many bags were cloned before
             Assert.Equal(4 + score * 0.01f, GameManager.instance.gameSpeed, 0.001f);

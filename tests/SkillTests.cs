@@ -48,7 +48,7 @@ namespace Tests
             GM.gameSpeed = 6;
             float x = At("Vehicle(Clone)").x;
             Use(1); Use(2); Use(3);
-            Run("wait 3");
+            Run("wait 2");
             Assert.Equal(0.6f, Time.timeScale, 3);
             Assert.Equal(5f, GM.gameSpeed, 1);
             Assert.True(At("Vehicle(Clone)").x > x + 1);

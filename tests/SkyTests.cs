@@ -15,7 +15,9 @@ namespace Tests
             Assert.True(At("SkyEnemy(Clone)").y > 10);   // it sways down from where LevelManager puts it
             Run("wait 2.6");
             Assert.InRange(At("SkyEnemy(Clone)").y, 2, 4);
-            Run("hit Socks SkyEnemy", "wait 4", "hit Socks SkyEnemy");
+            Run("hit Dog Socks", "hit Socks SkyEnemy", "wait 4");
+            Assert.Equal(At("SpawnPoint").y, At("Socks(Clone)").y, 0.01f);   // the headed sock comes back along the road
+            Run("hit Socks SkyEnemy");
             Assert.NotNull(Find("SkyEnemy(Clone)"));
             Run("wait 4", "hit Socks SkyEnemy");
             Assert.Null(Find("SkyEnemy(Clone)"));
@@ -32,11 +34,11 @@ namespace Tests
             Run("wait 6.6");
             LevelManager.instance.allowSocks = false;
             GM.info_score = 59;
-            Run("wait 3");
+            Run("wait 4");
             Assert.True(GM.info_score > 60);
             Assert.InRange(At("SkyEnemy(Clone)").y, 1, 5);
             GM.info_score = 89;
-            Run("wait 3");
+            Run("wait 4");
             Assert.True(GM.info_score > 90);
             Assert.Null(Find("SkyGold(Clone)"));
             Run("hit Player Enemy", "wait 1.1");

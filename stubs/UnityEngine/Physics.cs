@@ -8,7 +8,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        // A body's motion is not serialized: a clone starts at rest.
+        // A body's motion is not serialized: a clone starts at rest. It ends when its object goes inactive.
         [NonSerialized] public Vector2 velocity;
         [NonSerialized] public float angularVelocity;       // degrees per second around z
         public bool isKinematic;
