@@ -75,6 +75,14 @@ public class Item : MonoBehaviour {
                 // Skill levels start at 1, so level 1 takes fillColors[0].
                 imageBackground.color = SkillManager.instance.fillColors[SkillManager.instance.getSkill(id).level - 1];
                 imageBackgroundAvailable.color = SkillManager.instance.fillColors[SkillManager.instance.getSkill(id).level - 1];
+                // A tile locked on an earlier enable gets its buy layout back once its level is open.
+                if (locked) {
+                    locked = false;
+                    button.SetActive(true);
+                    textExtra.gameObject.SetActive(true);
+                    circleDefault.SetActive(true);
+                    circleAvailable.SetActive(false);
+                }
                 if (SkillManager.instance.getSkill(id).available) {
                     BuyItem();
                 }

@@ -98,6 +98,9 @@ public class KNET : MonoBehaviour
 
 		yield return www;
 
+		if (www.error != null)
+			yield break;
+
 		loadedImage = Sprite.Create(www.texture, 
 			new Rect(0, 0, www.texture.width, www.texture.height), 
 			new Vector2(0, 0));

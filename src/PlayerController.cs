@@ -61,7 +61,7 @@ public class PlayerController : MonoBehaviour
         transform.DOMove(new Vector3(0f, gameObject.transform.position.y, gameObject.transform.position.z), 3.5f).OnComplete(delegate () // Sintaxis Lambda
         {
             anim.SetBool("run", false);
-            canTap = true;
+            canTap = !die;
         });
     }
 
@@ -201,7 +201,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // Dog Enemy Collision
-        if (other.gameObject.tag == "Enemy")
+        if (other.gameObject.tag == "Enemy" && !die)
         {
             // A hit enemy first gets a roll of about 50% when arrested. If that fails, Second
             // Chance gets its own independent roll of about 30%.

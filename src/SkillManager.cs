@@ -107,7 +107,7 @@ public class SkillManager : MonoBehaviour {
 			AudioController.instance.SkillStart();
             return;
 		}
-		if(CanUse(index) == true && getCell(index).arrested == false && GameManager.instance.gameOver == false) {
+		if(getSkill(index) != null && CanUse(index) == true && getCell(index).arrested == false && GameManager.instance.gameOver == false) {
 			AudioController.instance.SkillStart();
 			StartCoroutine(SkillLoop(index));
         } else {
@@ -356,6 +356,7 @@ public class SkillManager : MonoBehaviour {
 
     public void RestartSkillsWithGameRestart() {
 		StopAllCoroutines();
+		CancelInvoke("EnableForceInvoke");
 		// Tweens are killed and their Sequences that reference them are killed too. So, you need to use different ids.
 		DOTween.Kill("Gray:1", false);
 		DOTween.Kill("Gray:2", false);
@@ -537,7 +538,7 @@ public class SkillManager : MonoBehaviour {
 				break;
             case "Suriken":
                 if(surikenObj.activeInHierarchy == true) {
-                    particleEnableSuriken.Play();
+                    particleDisableSuriken.Play();
                     SurikenWeaponScript.DisableAllBullets();
                     surikenObj.SetActive(false);
                 }

@@ -287,12 +287,14 @@ public class SpawnManager : MonoBehaviour
 
     /// <summary>
     /// Stops spawning. Deactivates every bag, bone and sock in the lists and every active object
-    /// tagged "Enemy". CreateSpawnPoint starts spawning again.
+    /// tagged "Enemy". CreateSpawnPoint starts spawning again. The sock phase's repeating spawn is
+    /// cancelled too, so the next sock phase runs just one.
     /// </summary>
     public void ClearLevel() {
         lastSpawnedObject = null;
         canSpawn = false;
         activeSocks = false;
+        CancelInvoke("SpawnSocks");
 
         //Clear Baby bag
         foreach (var item in bagList)

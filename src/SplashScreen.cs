@@ -18,7 +18,7 @@ public class SplashScreen : MonoBehaviour
 
     IEnumerator Load() {
         async = SceneManager.LoadSceneAsync (1);
-        async.allowSceneActivation = true;
+        async.allowSceneActivation = false;
         while(!async.isDone)
         {
             if (async.progress > 0.8f && LocalizationManager.instance.GetIsReady())

@@ -57,6 +57,7 @@ public class VehicleController : MonoBehaviour
         if (GameManager.instance.gameOver && !goingHome){
 
             KillTweens();
+            CancelInvoke("MoveBack");
 
             goingHome = true;
             transform.DOMove(new Vector3(rightBorder.x + 10,transform.position.y),10).SetId("goingHome");

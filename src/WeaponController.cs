@@ -54,6 +54,7 @@ public class WeaponController : MonoBehaviour
             }
 
             Fire(item);
+            break;
         }    
     }
     void Fire(GameObject bag)

@@ -21,6 +21,11 @@ public class WestHatController : MonoBehaviour
         LookAtObject(b);
         LookAtObject(bo);
         LookAtObject(so);
+
+        if (b.Length + bo.Length + so.Length == 0)
+        {
+            transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 2.0f * Time.deltaTime);
+        }
     }
 
     void LookAtObject(GameObject[] objs) {

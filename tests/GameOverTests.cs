@@ -62,5 +62,19 @@ namespace Tests
             Run("wait 3");
             Assert.True(Find("Vehicle(Clone)").transform.position.x > 10);   // it leaves again
         }
+
+        [Fact]
+        public void TheVehicleLeavesAtGameOverDuringACentreTripsWait()
+        {
+            Start();
+            Run("press Level1 ClickOn");
+            GameManager.instance.info_score = 74;
+            Play();
+            Run("wait 26");
+            Assert.True(Find("Vehicle(Clone)").transform.position.x < 6);   // waiting at the centre
+            Die(80);
+            Run("wait 10");
+            Assert.True(Find("Vehicle(Clone)").transform.position.x > 15);
+        }
     }
 }

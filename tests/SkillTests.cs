@@ -29,6 +29,7 @@ namespace Tests
         {
             Play("Hat");
             Assert.Contains("skillBusy", Use(1));
+            Assert.Contains("skillBusy", Use(2));   // an empty cell
             Run("wait 10.1");
             Assert.Contains("skillStart", Use(1));
             Assert.NotNull(Find("WestHat"));
@@ -72,7 +73,10 @@ namespace Tests
         {
             Play("Suriken Lighting Panda Sakura");
             Run("wait 10.1");
+            Object.Instantiate(SpawnManager.instance.bag).transform.position = Vector3.zero;
+            Object.Instantiate(SpawnManager.instance.bag).transform.position = Vector3.right;
             for (int c = 1; c <= 4; c++) Use(c);
+            Assert.Single(Engine.Objects, o => o.name.StartsWith("SurikenShot(") && o.activeInHierarchy);   // one bag a shot
             Run("wait 1.1");
             foreach (string o in new[] { "Suriken", "Ninja", "Panda", "Force" }) Assert.NotNull(Find(o));
             Run("wait 8");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,21 @@ namespace Tests
             Run("wait 9", "hit Player Enemy", "wait 1.1", "press InterfaceManager WatchVideoToContinue", "wait 10");
             Assert.Null(Find("SkyEnemy(Clone)"));
             Assert.True(GM.info_score > 60);
+        }
+
+        [Fact]
+        public void ARestartDuringASockPhaseLeavesOneSockRepeat()
+        {
+            Play("");
+            GM.info_score = 19;
+            Run("wait 4");
+            Object.Instantiate(SpawnManager.instance.bag);
+            Run("hit Player Enemy", "wait 1.1", "press InterfaceManager Restart", "press GameManager StartPlaying");
+            LevelManager.instance.SpawnSkyGold();
+            Run("wait 3");
+            Assert.Null(Find("Socks(Clone)"));   // none before the vehicle is at the border
+            Run("wait 8");
+            Assert.Equal(2, Engine.Objects.Count(o => o.name.StartsWith("Socks(") && o.activeInHierarchy));
         }
 
         [Fact]

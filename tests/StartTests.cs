@@ -11,6 +11,12 @@ namespace Tests
             Start(("Score", 12345), ("Bones", 4000));
             Assert.Equal("12,345", TextOf("BestScore"));
             Assert.Equal("4,000", TextOf("BonesText"));
+            LocalizationManager.instance.LoadLocalizedText("none.json");
+            Run("load 0", "wait 3");
+            Assert.Null(Find("Menu"));   // scene 1 waits for the texts
+            LocalizationManager.instance.LoadLocalizedText(LocalizationManager.instance.fileName);
+            Run("wait 0.1");
+            Assert.NotNull(Find("Menu"));
         }
 
         [Fact]
