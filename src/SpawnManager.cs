@@ -288,7 +288,7 @@ public class SpawnManager : MonoBehaviour
     /// <summary>
     /// Stops spawning. Deactivates every bag, bone and sock in the lists and every active object
     /// tagged "Enemy". CreateSpawnPoint starts spawning again. The sock phase's repeating spawn is
-    /// cancelled too, so the next sock phase runs just one.
+    /// cancelled too, so the next sock phase runs only its own.
     /// </summary>
     public void ClearLevel() {
         lastSpawnedObject = null;
