@@ -82,7 +82,7 @@ public class PlayerController : MonoBehaviour
             touchTimer += Time.deltaTime;        // Increase by the elapsed time
             if (touchTimer > touchDelay)         // If it exceeds the stipulated time
             {
-                Iddle();                  // Stop movement
+                Idle();                   // Stop movement
             }
             // Velocity is rewritten every frame, so dogSpeed alone sets horizontal movement while
             // taps are allowed. Vertical velocity is always forced to zero here.
@@ -119,7 +119,7 @@ public class PlayerController : MonoBehaviour
     }
 
     // Simulate moving reverse or gradually slowing the dog
-    void Iddle()
+    void Idle()
     {
         anim.SetBool("run", false);
 
@@ -345,8 +345,8 @@ public class PlayerController : MonoBehaviour
                 skillMagicActivated = true;
             }
 
-            GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject g in enemys)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            foreach (GameObject g in enemies)
             {
                 if (Vector2.Distance((Vector2)gameObject.transform.position, (Vector2)g.transform.position) < 2.0)
                 {

@@ -165,7 +165,7 @@ public class SkillManager : MonoBehaviour {
 	void SkillOn(int index) {
 		FillCell(index, GetDurationTime(index), false);
 		getSkill(index).inProgress = true;
-		SpecificCkillOn(getSkill(index).name);
+		SpecificSkillOn(getSkill(index).name);
 	}
 
 	void SkillOff(int index) {
@@ -380,7 +380,7 @@ public class SkillManager : MonoBehaviour {
 
 	void ReplaceSkillFromAce(int index) {
 		RemoveSkillFromCell(index);
-		List<Skill> _posibleSkills = new List<Skill>();
+		List<Skill> _possibleSkills = new List<Skill>();
 		foreach (var _skill in skills) {
 			// SkillInCell is true for any index that matches a cell, so placed skills are skipped.
 			// Random.Range with int bounds excludes the upper bound, and an empty list throws
@@ -388,10 +388,10 @@ public class SkillManager : MonoBehaviour {
 			if(_skill.name == "Ace" || SkillInCell(_skill.cellIndex)) {
 				continue;
 			} else {
-				_posibleSkills.Add(_skill);
+				_possibleSkills.Add(_skill);
 			}
 		}
-		InsertSkillInCell(getCell(index), _posibleSkills[Random.Range(0, _posibleSkills.Count)]);
+		InsertSkillInCell(getCell(index), _possibleSkills[Random.Range(0, _possibleSkills.Count)]);
 		// The new skill did not hold this cell at round start, so a restart must not restore it
 		// here.
 		getSkill(index).cellIndexBeforeRestart = 0;
@@ -460,7 +460,7 @@ public class SkillManager : MonoBehaviour {
 		}
 	}
 
-	void SpecificCkillOn(string name) {
+	void SpecificSkillOn(string name) {
 		switch (name) {
 			case "TimeDelay":
 				slowMotion = true;

@@ -44,7 +44,7 @@ public class SkyTargetController : MonoBehaviour
 
         // Clears coroutines, pending Invokes and movement tweens from an earlier activation before
         // a new move and bomb chain starts.
-        KIllSequence();
+        KillSequence();
 
         if (shooting) StartCoroutine(SpawnBomb());
         MoveRight();
@@ -67,7 +67,7 @@ public class SkyTargetController : MonoBehaviour
         // area, and deactivates when it arrives.
         if (GameManager.instance.gameOver && !doDie) {
             doDie = true;
-            KIllSequence();
+            KillSequence();
             EngineSound();
             transform.DOMove(new Vector3(0, 30), timeToMove).SetEase(Ease.InOutBack).OnComplete(() => {
                 gameObject.SetActive(false);
@@ -121,7 +121,7 @@ public class SkyTargetController : MonoBehaviour
         Invoke("RotateToZero",timeToMove-1f);
         transform.DOMove(pos, timeToMove).SetEase(Ease.InOutBack).SetId("MoveLeft").OnComplete(()=>{
             // Pauses 2 or 3 seconds, then starts the opposite move. MoveLeft and MoveRight call
-            // each other until KIllSequence stops them.
+            // each other until KillSequence stops them.
             Invoke("MoveRight", Random.Range(2, 4));
         });
     }
@@ -141,7 +141,7 @@ public class SkyTargetController : MonoBehaviour
     /// The tween ids are plain strings, so DOTween.Kill ends every tween with these ids, on any
     /// object that uses them.
     /// </summary>
-    private void KIllSequence() {
+    private void KillSequence() {
         StopAllCoroutines();
         CancelInvoke();
         DOTween.Kill("MoveLeft");
@@ -152,7 +152,7 @@ public class SkyTargetController : MonoBehaviour
     }
     private void OnDisable()
     {
-        KIllSequence();
+        KillSequence();
     }
 
     IEnumerator SpawnBomb() {

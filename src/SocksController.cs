@@ -11,12 +11,12 @@ public class SocksController : MonoBehaviour
     public Rigidbody2D rb2d;
     public GameObject westhatParticle;
 
-    private int dagame;
+    private int damage;
 
     private void OnEnable()
     {
         westhatParticle.SetActive(false);
-        dagame = 1;
+        damage = 1;
         layer.sprite = socks[Random.Range(0,socks.Length)];
     }
 
