@@ -169,10 +169,10 @@ public class Ads : MonoBehaviour {
 				//save timeout
 				SaveTime();
 				//deduce gift
-				string bonesName = "gift_" + giftID + "_price";
+				string priceKey = "gift_" + giftID + "_price";
 				// Each watched video lowers the stored gift price by one.
-				int bonesVal = PlayerPrefs.GetInt (bonesName);
-				PlayerPrefs.SetInt (bonesName, (bonesVal - 1));
+				int bonesVal = PlayerPrefs.GetInt (priceKey);
+				PlayerPrefs.SetInt (priceKey, (bonesVal - 1));
 				//reload gift
 				itemScript.Init ();
 			break;

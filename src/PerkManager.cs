@@ -81,14 +81,14 @@ public class PerkManager : MonoBehaviour {
     /// active or none are owned.
     /// </summary>
     public void SpawnRandomPerk() {
-        List<Perk> activePerks = new List<Perk>();
+        List<Perk> possiblePerks = new List<Perk>();
         foreach (Perk perk in perks) {
             if (!perk.active && perk.available) {
-                activePerks.Add(perk);
+                possiblePerks.Add(perk);
             }
         }
-        if (activePerks.Count > 0) {
-            SpawnPerk(activePerks[Random.Range(0, activePerks.Count)]);
+        if (possiblePerks.Count > 0) {
+            SpawnPerk(possiblePerks[Random.Range(0, possiblePerks.Count)]);
         }
     }
 

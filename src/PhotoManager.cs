@@ -10,7 +10,7 @@ public class PhotoManager : MonoBehaviour {
     public _2dxFX_Shiny_Reflect scriptReflect;
     public _2dxFX_GrayScale scriptGrayScale;
     bool unlocked;
-    string name;
+    string levelKey;
 
     /// <summary>
     /// Level 1 is always unlocked.
@@ -19,8 +19,8 @@ public class PhotoManager : MonoBehaviour {
         if (level == 1) {
             PlayerPrefs.SetInt("Level_1",1);
         }
-        name = "Level_" + level.ToString();
-        if (PlayerPrefs.HasKey(name)) {
+        levelKey = "Level_" + level.ToString();
+        if (PlayerPrefs.HasKey(levelKey)) {
             Available(true);
         }
         else {
@@ -34,7 +34,7 @@ public class PhotoManager : MonoBehaviour {
         }
         else if(price <= PlayerPrefs.GetInt("Bones")) {
             // Unlocking reloads scene 1 so every tile and shop item re-reads the new flag.
-            PlayerPrefs.SetInt(name, 1);
+            PlayerPrefs.SetInt(levelKey, 1);
             int n = PlayerPrefs.GetInt("Bones") - price;
             PlayerPrefs.SetInt("Bones",n);            
             SceneManager.LoadScene(1);

@@ -109,7 +109,7 @@ public class PlayerController : MonoBehaviour
         if (!GameManager.instance.gameOver)
         {
             CheckForRadioactiveSkill();
-            CheckForTeleportSkill();
+            CheckForMagicSkill();
             CheckForWesthatSkill();
             CheckForChinahatSkill();
             CheckForDynamiteSkill();
@@ -336,7 +336,7 @@ public class PlayerController : MonoBehaviour
     /// kiss coroutine. skillMagicInProgress blocks new searches until the coroutine ends, but every
     /// enemy that qualifies in the same frame starts its own coroutine.
     /// </summary>
-    void CheckForTeleportSkill()
+    void CheckForMagicSkill()
     {
         if (SkillManager.instance.getSkill<string>("Magic").inProgress && !skillMagicInProgress)
         {

@@ -55,11 +55,11 @@ public class SkyTargetController : MonoBehaviour
             // multiplier is +1 while moving left and -1 while moving right, so the body tilts
             // toward travel. The 0.01 Slerp step is applied per frame, so turn speed follows frame
             // rate.
-            Quaternion target = Quaternion.Euler(0, 0, turnAngle * multiplier);
-            transform.rotation = Quaternion.Slerp(transform.rotation, target, 0.01f);
+            Quaternion targetRotation = Quaternion.Euler(0, 0, turnAngle * multiplier);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 0.01f);
         }else {
-            Quaternion target = Quaternion.Euler(0, 0, 0);
-            transform.rotation = Quaternion.Slerp(transform.rotation, target, 0.01f);
+            Quaternion targetRotation = Quaternion.Euler(0, 0, 0);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 0.01f);
         }
 
 

@@ -315,10 +315,10 @@ public class SpawnManager : MonoBehaviour
         }
 
         //Clear Sky Target Controlers
-        GameObject[] e = GameObject.FindGameObjectsWithTag("Enemy");
-        if (e.Length>0)
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        if (enemies.Length>0)
         {
-            foreach (var item in e)
+            foreach (var item in enemies)
             {
                 if (item.activeInHierarchy) item.SetActive(false);
             }

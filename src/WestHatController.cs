@@ -14,15 +14,15 @@ public class WestHatController : MonoBehaviour
 
     private void Update()
     {
-        GameObject[] b = GameObject.FindGameObjectsWithTag("Enemy");
-        GameObject[] bo = GameObject.FindGameObjectsWithTag("Bone");
-        GameObject[] so = GameObject.FindGameObjectsWithTag("Socks");
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] bones = GameObject.FindGameObjectsWithTag("Bone");
+        GameObject[] socks = GameObject.FindGameObjectsWithTag("Socks");
 
-        LookAtObject(b);
-        LookAtObject(bo);
-        LookAtObject(so);
+        LookAtObject(enemies);
+        LookAtObject(bones);
+        LookAtObject(socks);
 
-        if (b.Length + bo.Length + so.Length == 0)
+        if (enemies.Length + bones.Length + socks.Length == 0)
         {
             transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 2.0f * Time.deltaTime);
         }
