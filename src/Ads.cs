@@ -171,8 +171,7 @@ public class Ads : MonoBehaviour {
 				//deduce gift
 				string priceKey = "gift_" + giftID + "_price";
 				// Each watched video lowers the stored gift price by one.
-				int bonesVal = PlayerPrefs.GetInt (priceKey);
-				PlayerPrefs.SetInt (priceKey, (bonesVal - 1));
+				PlayerPrefs.SetInt (priceKey, PlayerPrefs.GetInt (priceKey) - 1);
 				//reload gift
 				itemScript.Init ();
 			break;
@@ -181,9 +180,8 @@ public class Ads : MonoBehaviour {
 				//Save timeout
 				SaveTime();
 				//add bones
-				int b = PlayerPrefs.GetInt ("Bones");
 				// Adds to the bone count saved in PlayerPrefs, not to GameManager's info_bones.
-				ShopManager.instance.UpdateBones (b + bonesValue);
+				ShopManager.instance.UpdateBones (PlayerPrefs.GetInt ("Bones") + bonesValue);
 				ShopManager.instance.ParticleBones ();
 
 

@@ -13,17 +13,15 @@ public class Aldator : MonoBehaviour {
         theSprite.transform.localScale = new Vector3(1, 1, 1);
         float width = sr.sprite.bounds.size.x; 
         float height = sr.sprite.bounds.size.y;     
-        float worldScreenHeight = (float)(theCamera.orthographicSize * 2.0);
+        float worldScreenHeight = theCamera.orthographicSize * 2f;
         // With orthographicSize 5 on a 1920x1080 screen this is 10 / 1080 * 1920, about 17.8 world
         // units.
         float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
         if (fitToScreenWidth != 0) {
-            Vector2 xWidth = new Vector2(worldScreenWidth / width / fitToScreenWidth, theSprite.transform.localScale.y);
-            theSprite.transform.localScale = xWidth;
+            theSprite.transform.localScale = new Vector2(worldScreenWidth / width / fitToScreenWidth, theSprite.transform.localScale.y);
         }
         if (fitToScreenHeight != 0) {
-            Vector2 yHeight = new Vector2(theSprite.transform.localScale.x, worldScreenHeight / height / fitToScreenHeight);
-            theSprite.transform.localScale = yHeight;
+            theSprite.transform.localScale = new Vector2(theSprite.transform.localScale.x, worldScreenHeight / height / fitToScreenHeight);
         }
     }
 

@@ -161,8 +161,7 @@ public class GameManager : MonoBehaviour {
 		if(PerkManager.instance.getPerk ("10 for 50").active){
 			// Integer division gives 10 bones per full 50 points, e.g. 137 gives 20, which Great
 			// Multiplier can double.
-			int result = info_score / 50;
-			AddBone (result * 10);
+			AddBone (info_score / 50 * 10);
 		}
 
 		if (PerkManager.instance.getPerk ("Rich").active) {

@@ -36,7 +36,7 @@ public class InterfaceManager : MonoBehaviour {
 		instance = this;
 
 		if (PlayerPrefs.HasKey ("Volume")) {
-			AudioListener.volume = (float)PlayerPrefs.GetInt ("Volume");
+			AudioListener.volume = PlayerPrefs.GetInt ("Volume");
 		} else {
 			PlayerPrefs.SetInt ("Volume", 1);
 		}

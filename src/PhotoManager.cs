@@ -35,8 +35,7 @@ public class PhotoManager : MonoBehaviour {
         else if(price <= PlayerPrefs.GetInt("Bones")) {
             // Unlocking reloads scene 1 so every tile and shop item re-reads the new flag.
             PlayerPrefs.SetInt(levelKey, 1);
-            int n = PlayerPrefs.GetInt("Bones") - price;
-            PlayerPrefs.SetInt("Bones",n);            
+            PlayerPrefs.SetInt("Bones", PlayerPrefs.GetInt("Bones") - price);
             SceneManager.LoadScene(1);
         }
         else {

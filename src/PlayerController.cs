@@ -348,10 +348,9 @@ public class PlayerController : MonoBehaviour
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
             foreach (GameObject g in enemies)
             {
-                if (Vector2.Distance((Vector2)gameObject.transform.position, (Vector2)g.transform.position) < 2.0)
+                if (Vector2.Distance(gameObject.transform.position, g.transform.position) < 2.0)
                 {
-                    PushController push = g.GetComponent<PushController>();
-                    if (!push.freeze)
+                    if (!g.GetComponent<PushController>().freeze)
                     {
                         skillMagicInProgress = true;
                         RunAnimation(false);

@@ -99,8 +99,7 @@ public class PushController : MonoBehaviour
             {
                 colliderMy = GetComponent<CircleCollider2D>();
             }
-            var st = GameObject.FindGameObjectWithTag("SkyTarget").GetComponent<BoxCollider2D>();
-            Physics2D.IgnoreCollision(st, colliderMy);
+            Physics2D.IgnoreCollision(GameObject.FindGameObjectWithTag("SkyTarget").GetComponent<BoxCollider2D>(), colliderMy);
         }
     }
 

@@ -26,7 +26,7 @@ public class Scroller : MonoBehaviour
         }
         else
         {
-            transform.Translate(Vector2.left * GameManager.instance.gameSpeed * Time.deltaTime);;
+            transform.Translate(Vector2.left * GameManager.instance.gameSpeed * Time.deltaTime);
         }
     }
 }

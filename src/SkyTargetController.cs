@@ -80,8 +80,7 @@ public class SkyTargetController : MonoBehaviour
         // Each sock hit subtracts its damage and consumes the sock. The target dies at zero or
         // below.
         if (other.gameObject.tag == "Socks") {
-            PushController p = other.gameObject.GetComponent<PushController>();
-            targetDefence -= p.socksDamage;
+            targetDefence -= other.gameObject.GetComponent<PushController>().socksDamage;
             SpawnManager.instance.PlaceSocksExplosion(other.gameObject.transform.position);
             other.gameObject.SetActive(false);
             if (targetDefence <= 0) {

@@ -111,7 +111,7 @@ public class SpawnManager : MonoBehaviour
     }
 
     private void SpawnObject() {
-        GameObject g = null;
+        GameObject g;
         // Roughly 30% bones and 70% bags. Every spawned object also adds 1 to the score.
         if (Random.value > 0.7) {
             g = Aldator.GetOne(boneList);
@@ -137,9 +137,7 @@ public class SpawnManager : MonoBehaviour
             return;
         }
 
-        GameObject g = null;
-
-        g = Aldator.GetOne(socksList);
+        GameObject g = Aldator.GetOne(socksList);
         g.transform.position = GameObject.Find("SpawnPoint").gameObject.transform.position;
         g.SetActive(true);
     }

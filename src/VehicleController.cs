@@ -40,12 +40,11 @@ public class VehicleController : MonoBehaviour
 
     void Update()
     {
-        float max = 1;
         // Volume falls off with distance from x = 0. It is 1 at the centre and 0.3 at |x| of 7 or
         // more, because x is clamped to ±7.
         float val = Mathf.Abs(Mathf.Clamp(transform.position.x, -7, 7));
 
-        source.volume = max - val / 10;
+        source.volume = 1 - val / 10;
 
         foreach (var item in wheels)
         {
