@@ -56,8 +56,7 @@ public class AudioController : MonoBehaviour {
 				PlayBackground ();
 			}
 		} else {
-			// -80 dB matches LowerVolumeBound and silences the mixer.
-			mixer.SetFloat ("Volume", -80f);
+			mixer.SetFloat ("Volume", LowerVolumeBound);
 		}
 
 	}
